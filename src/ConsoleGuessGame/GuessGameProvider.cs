@@ -13,8 +13,20 @@ namespace FENREREL.ConsoleGuessGame
     [RunInstaller(true)]
     public class ProviderInstaller : DefaultManagementInstaller
     {
+        /// <summary>
+        /// Adds the installer of the multi-instance performance counter category, an instance per session.
+        /// </summary>
         public ProviderInstaller()
         {
+            PerformanceCounterInstaller countersInstaller = new PerformanceCounterInstaller();
+            countersInstaller.CategoryName = FENREREL.ConsoleGuessGame.Counters.CategoryName;
+            countersInstaller.CategoryHelp = "Counters of the ConsoleGuessGame sessions.";
+            countersInstaller.CategoryType = PerformanceCounterCategoryType.MultiInstance;
+            countersInstaller.Counters.Add(new CounterCreationData(
+                "TotalGuesses", "Total number of guesses in the current round.", PerformanceCounterType.NumberOfItems32));
+            countersInstaller.Counters.Add(new CounterCreationData(
+                "TotalFaultyGuesses", "Total number of faulty guesses in the current round.", PerformanceCounterType.NumberOfItems32));
+            this.Installers.Add(countersInstaller);
         }
 
     }

@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
+
+using Xunit;
 
 namespace FENREREL.ConsoleGuessGame.Tests
 {
@@ -65,6 +69,75 @@ namespace FENREREL.ConsoleGuessGame.Tests
                 process.WaitForExit();
                 return output;
             }
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// One game session started through the host, with Console's input fed line by line and never closed.
+    /// </summary>
+    public sealed class GameSession : TextReader
+    {
+        #region Fields
+
+        /// <summary>
+        /// Name of the session.
+        /// </summary>
+        internal const string Name = "TestSession";
+        /// <summary>
+        /// Lines waiting to be read by the game.
+        /// </summary>
+        readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+        /// <summary>
+        /// Released each time the game waits for a line, after it has answered the last one.
+        /// </summary>
+        readonly SemaphoreSlim waiting = new SemaphoreSlim(0);
+        /// <summary>
+        /// Everything the game printed.
+        /// </summary>
+        readonly StringWriter output = new StringWriter();
+
+        #endregion
+
+        #region Constructor
+
+        /// <summary>
+        /// Starts the host with the session name and waits for the first prompt.
+        /// </summary>
+        public GameSession()
+        {
+            Console.SetIn(this);
+            Console.SetOut(this.output);
+            Thread game = new Thread(() => ConsoleGuessGameHost.Host.Main(new[] { Name }));
+            game.IsBackground = true;
+            game.Start();
+            Assert.True(this.waiting.Wait(TimeSpan.FromSeconds(30)), this.output.ToString());
+        }
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// Enters one line and returns what the game printed until it asked for the next one.
+        /// </summary>
+        internal string Send(string line)
+        {
+            Console.SetOut(this.output);
+            int start = this.output.GetStringBuilder().Length;
+            this.lines.Add(line);
+            Assert.True(this.waiting.Wait(TimeSpan.FromSeconds(30)), "no answer to " + line);
+            return this.output.ToString().Substring(start);
+        }
+
+        /// <summary>
+        /// Gives the game its next line, waiting until there is one.
+        /// </summary>
+        public override string ReadLine()
+        {
+            this.waiting.Release();
+            return this.lines.Take();
         }
 
         #endregion
