@@ -33,7 +33,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging
 
             return new LogWriter(
                 Path.Combine(AppDomain.CurrentDomain.BaseDirectory, settings["fileName"]),
-                bool.Parse(settings["enabled"] ?? bool.TrueString));
+                bool.Parse(settings["enabled"]));
         }
 
         #endregion
@@ -172,10 +172,6 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging
         /// Name of the traced method.
         /// </summary>
         readonly string method;
-        /// <summary>
-        /// Measures the time between start and end.
-        /// </summary>
-        readonly Stopwatch stopwatch = Stopwatch.StartNew();
 
         #endregion
 
@@ -200,13 +196,11 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging
         #region Methods
 
         /// <summary>
-        /// Ends the trace and writes its end entry with the elapsed time.
+        /// Ends the trace and writes its end entry.
         /// </summary>
         public void Dispose()
         {
-            this.Write(
-                string.Format(CultureInfo.InvariantCulture, "End trace of {0} after {1} ms", this.method, this.stopwatch.ElapsedMilliseconds),
-                TraceEventType.Stop);
+            this.Write("End trace of " + this.method, TraceEventType.Stop);
         }
 
         /// <summary>
