@@ -69,7 +69,7 @@ namespace FENREREL.ConsoleGuessGame
         {
             get
             {
-                using (Tracer traceClass = Program.Tracer.StartTrace(FENREREL.ConsoleGuessGame.LogCategories.Tracing))
+                using (Tracer trace = Program.Tracer.StartTrace(FENREREL.ConsoleGuessGame.LogCategories.Tracing))
                 {
                     if (Program.Game != null)
                     {
@@ -95,7 +95,7 @@ namespace FENREREL.ConsoleGuessGame
         {
             get
             {
-                using (Tracer traceClass = Program.Tracer.StartTrace(FENREREL.ConsoleGuessGame.LogCategories.Tracing))
+                using (Tracer trace = Program.Tracer.StartTrace(FENREREL.ConsoleGuessGame.LogCategories.Tracing))
                 {
                     if (Program.Game != null)
                     {
@@ -120,7 +120,7 @@ namespace FENREREL.ConsoleGuessGame
         )]
         public void NewRound()
         {
-            using (Tracer traceClass = Program.Tracer.StartTrace(FENREREL.ConsoleGuessGame.LogCategories.Tracing))
+            using (Tracer trace = Program.Tracer.StartTrace(FENREREL.ConsoleGuessGame.LogCategories.Tracing))
             {
                 if (Program.Game == null)
                 {
